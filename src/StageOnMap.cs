@@ -19,11 +19,11 @@ public class StageOnMap : MonoBehaviour
 			GameObject g = GameObject.Find ("AudioSource");
 			if (g != null) {
 				pAudio = g.GetComponent<PersistMusic> ();
-				pAudio.turn (true);
+				pAudio.SetEnabled (true);
 			} else
 				Debug.Log ("1");
 		} else {
-			pAudio.turn (true);
+			pAudio.SetEnabled (true);
 		}
 
 		if (villager != null) {
