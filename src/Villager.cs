@@ -59,7 +59,7 @@ public class Villager : MonoBehaviour
 			myImage = GetComponent<Image> ();
 		}
 
-		myAnim = myAnimFemale;
+		setSex (sex == 0);
 	
 	}
 	
