@@ -11,10 +11,12 @@ using UnityEngine.UI;
 
 public static class Scenes {
 
-	// What a click on an object does: a stage's OnMouseDown, or a button's onClick.
+	// What a click on an object does: a stage's OnMouseDown, or a button's onClick. Each scene fills
+	// it anew, so that the objects of the scenes before it are not kept.
 	public static Dictionary<GameObject, Action> clicks = new Dictionary<GameObject, Action>();
 
 	public static void Title() {
+		clicks.Clear();
 		GameObject music = Obj("AudioSource");
 		music.AddComponent<AudioSource>().clip = Sound("theme");
 		music.AddComponent<PersistMusic>();
@@ -26,6 +28,7 @@ public static class Scenes {
 	}
 
 	public static void Map() {
+		clicks.Clear();
 		for (int i = 0; i < 10; i++) {
 			StageOnMap stage = Obj("Stage" + i, null, i % 5 * 3, i / 5 * -3).AddComponent<StageOnMap>();
 			stage.StageNum = i;
@@ -39,6 +42,7 @@ public static class Scenes {
 	}
 
 	public static void Ritual() {
+		clicks.Clear();
 		GameManager gm = Obj("GameManager").AddComponent<GameManager>();
 		GameObject music = Obj("Music");
 		for (int i = 0; i < gm.music.Length; i++) {
