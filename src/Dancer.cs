@@ -156,9 +156,9 @@ public class Dancer : MonoBehaviour {
 				}
 				timer = 0;
 				keysText[index].color = redColor;
-			} else {
-				// On each frame without the expected press the multiplier shrinks by 1%, never
-				// below 1.
+			} else if(timer > maxTime){
+				// On each frame once the window has passed without the expected press the
+				// multiplier shrinks by 1%, never below 1.
 				multiHealth /= 1.01f;
 				if(multiHealth < 1){
 					multiHealth = 1;

@@ -85,7 +85,10 @@ public class Villager : MonoBehaviour
 
 				if (currTransAnim == transformFrame) {
 					
-					mySprite.sprite = myTransformSprite;
+					if (mySprite != null)
+						mySprite.sprite = myTransformSprite;
+					else
+						myImage.sprite = myTransformSprite;
 					if (myResult > 0)
 						VillagerSound.PlayOneShot (villagersCries[(int)myResult - 1]);
 
@@ -98,7 +101,10 @@ public class Villager : MonoBehaviour
 			if (timerAnim > animRithm) { //ритм анимации
 				currAnim ++;
 				currAnim %= myAnim.Length;
-				mySprite.sprite = myAnim[currAnim];
+				if (mySprite != null)
+					mySprite.sprite = myAnim[currAnim];
+				else
+					myImage.sprite = myAnim[currAnim];
 
 				timerAnim = 0;
 			}

@@ -71,21 +71,23 @@ public class RuleTests {
 		Play.Do("click CloseBook", "wait 0.1");
 		Dancer dancer = Host.All<Dancer>()[0];
 		dancer.deltaMinusHealth = 0;
-		// The key goes down in a frame that comes the given seconds after the last.
-		void Strike(int key, float after) {
-			Host.Press(dancer.listeningKeys[key].ToString());
-			Host.Frame(after);
+		// Frames of 1/60 s run for the given seconds, then the key goes down in the next one.
+		void Strike(int key, string wait) {
+			Play.Do("wait " + wait, "press " + dancer.listeningKeys[key]);
 		}
 		float start = Play.Stamina(dancer);
-		Strike(1, 0.3f);
+		Strike(1, "0.3");
 		Assert.Equal(start, Play.Stamina(dancer));
-		Strike(0, 0.3f);
+		Strike(0, "0.3");
 		Assert.Equal(start + 0.03f, Play.Stamina(dancer), 4);
-		Strike(1, 0.3f);
+		Strike(1, "0.3");
 		Assert.Equal(start + 0.063f, Play.Stamina(dancer), 4);
-		Strike(0, 0.1f);
-		Strike(1, 1.2f);
+		Strike(0, "0.1");
+		Strike(1, "1.2");
 		Assert.Equal(start + 0.063f, Play.Stamina(dancer), 4);
+		// Past the window the multiplier of 1.21 shrank by 1% a frame.
+		Strike(0, "0.3");
+		Assert.InRange(Play.Stamina(dancer) - start - 0.063f, 0.031f, 0.035f);
 	}
 
 	[Fact]
