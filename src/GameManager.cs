@@ -161,7 +161,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private GameObject instantiateDancers(int index){
-		return (GameObject)Instantiate(charPrefab,invocatorsPlaces[index+1].transform.position,invocatorsPlaces[index+1].transform.rotation);
+		return Instantiate(charPrefab,invocatorsPlaces[index+1].transform.position,invocatorsPlaces[index+1].transform.rotation);
 	}
 
 	public void lockListenKeys(int dancerId){
