@@ -92,13 +92,13 @@ public class Dancer : MonoBehaviour {
 
 		// Health of exactly 100 matches neither branch, so the state stays as it is; every switch
 		// into dance calls setHypedDancer again.
-		if(currHealth > 100 && currentState != State.dance){
+		if(currHealth > maxHealth && currentState != State.dance){
 			currFrame = 1;
 
 			currentAnim = danceFrames;
 			currentState = State.dance;	
 			gm.setHypedDancer(this);
-		} else if(currHealth < 100 && currentState != State.idle){
+		} else if(currHealth < maxHealth && currentState != State.idle){
 			currFrame = 0;
 
 			currentAnim = idleFrames;

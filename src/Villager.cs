@@ -89,7 +89,7 @@ public class Villager : MonoBehaviour
 						mySprite.sprite = myTransformSprite;
 					else
 						myImage.sprite = myTransformSprite;
-					if (myResult > 0)
+					if (myResult > Data.TRANSFS.Normal)
 						VillagerSound.PlayOneShot (villagersCries[(int)myResult - 1]);
 
 				}
